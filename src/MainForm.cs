@@ -15,6 +15,63 @@ namespace aFrameEdit
 {
     public partial class MainForm : Form
     {
+        enum InstCategory { Main, Sub, Xtra, Dry, Mute, Mix };
+
+        public CurrentToneInfo currentToneInfo = new CurrentToneInfo();
+        CurrentToneInfo currentToneInfoCopyForCancel = new CurrentToneInfo();
+        public CurrentToneData currentToneData = new CurrentToneData();
+        CurrentToneData currentToneDataCopyForCancel = new CurrentToneData();
+        ToneName toneNameCopyForCancel = new ToneName();
+        public ProjectToneNameList prjToneNameList = new ProjectToneNameList();
+        ProjectToneNameList prjToneNameListCopy = new ProjectToneNameList();
+        public ProjectGroupList prjGroupList = new ProjectGroupList();
+
+        int selectInstCateg;
+        int selectInstCategPre;
+        public bool isToneInstEdited;
+        public bool isToneEffectEdited;
+        public bool isTonePairChanged;
+        bool isEditMode;
+        bool isDevFound;
+        bool is1st;
+
+        // Set by the receive thread and the timer thread while the UI thread waits on them.
+        volatile bool isSerialRcved;
+        volatile bool isSerialTimerout;
+        string serialRcvData;
+        System.Timers.Timer timer;
+
+        // Frequency-type parameters step by one semitone a click.
+        double delta = Math.Pow(2.0, 1.0 / 12.0);
+        Dictionary<int, double> instFreqTypePreVal = new Dictionary<int, double>();
+        Dictionary<int, double> effectFreqTypePreVal = new Dictionary<int, double>();
+
+        string aFramePortName = "";
+        string aFrameComDeviceName = "USB Serial Device ";
+
+        Label[] InstNameLabelArray;
+        ComboBox[] InstComboBoxArray;
+        Button[] InstDecButtonArray;
+        Button[] InstIncButtonArray;
+        Label[] InstUnitLabelArray;
+        Label[] EffectNameLabelArray;
+        ComboBox[] EffectComboBoxArray;
+        Button[] EffectDecButtonArray;
+        Button[] EffectIncButtonArray;
+        Label[] EffectUnitLabelArray;
+
+        public MainForm()
+        {
+            InitializeComponent();
+            makeControlCollection();
+            makeFreqPrevalDictionary();
+            initializeToneInfo();
+            disableUI();
+            timer = new System.Timers.Timer(1000);
+            timer.Elapsed += OnElapsedTimer;
+            timer_con.Start();
+        }
+
         // Formから指定した名前のフィールドの配列に該当するものを返します
         private object GetControlArrayByName(Form frm, string name) // See also ref http://stackoverflow.com/a/3068184
         {

@@ -11,8 +11,9 @@ namespace aFrameEdit
         [STAThread]
         static void Main()
         {
-            // Visual styles must be enabled before any form is created.
+            // Visual styles must be enabled before any control is created.
             Application.EnableVisualStyles();
+            // This call must come before the first window is created, or it throws.
             Application.SetCompatibleTextRenderingDefault(false);
             Application.Run(new MainForm());
         }

@@ -15,6 +15,13 @@ namespace aFrameEdit
             get; set;
         } // シミュレータトーン範囲指定情報        
 
+        public const string getCurrentToneGroupCommandName = "aFGA";
+        public const string getCurrentToneNameCommandName = "aFGB";
+        public const string getProjectGroupListCommandName = "aFGD";
+        public const string getProjectToneNameListCommandName = "aFGE";
+        public const string getInstToneDataCommandName = "aFGF";
+        public const string getEffectToneDataCommandName = "aFGG";
+
         /// <summary>
         /// Builds one request per line, each ending in CR LF, so the caller can send the whole
         /// batch in a single write.
@@ -48,8 +55,7 @@ namespace aFrameEdit
             commandString += getEffectToneDataCommandName + ":6:0\r\n";
             commandString += getInstToneDataCommandName + ":7\r\n";
             commandString += getEffectToneDataCommandName + ":7:0\r\n";
-            // Index 8 gets only an effect request; there is no instrument request for 8 in this
-            // list.
+            commandString += getInstToneDataCommandName + ":8\r\n";
             commandString += getEffectToneDataCommandName + ":8:0\r\n";
             commandString += getInstToneDataCommandName + ":9\r\n";
             commandString += getEffectToneDataCommandName + ":9:0\r\n";

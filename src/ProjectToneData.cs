@@ -1,3 +1,4 @@
+using System;
 using System.IO.Ports;
 
 namespace aFrameEdit
@@ -5,6 +6,24 @@ namespace aFrameEdit
     // プロジェクトに登録されたトーンデータを入れておくクラス
     public partial class ProjectToneData
     {
+        public string[] groupInstToneName = new string[40];
+        public string[] groupEffectToneName = new string[40];
+        public ToneInst[] ToneInstArray = new ToneInst[40];
+        public ToneEffect[] ToneEffectArray = new ToneEffect[40];
+
+        [Serializable]
+        public struct ToneInst
+        {
+            public int instNum;
+        }
+
+        [Serializable]
+        public struct ToneEffect
+        {
+            public int effectNum;
+            public int algo;
+        }
+
         /// <summary>
         /// Resets only the names and counts; other fields of the tone entries keep their values.
         /// </summary>
