@@ -356,6 +356,8 @@ namespace aFrameEdit
 
         void makeToneList()
         {
+            comboBox_inst_name.Items.Clear();
+            comboBox_effect_name.Items.Clear();
             foreach (String instName in prjToneNameList.instNames)
             {
                 comboBox_inst_name.Items.Add(instName);

@@ -1,0 +1,79 @@
+// Stand-in for System.IO.Ports.SerialPort, built only where the OS is not Windows: under Mono on
+// Linux a real port never raises DataReceived. Only the members the program calls; Open attaches
+// to the stand-in instrument on PortName, Write hands it the text and each reply comes back as
+// one DataReceived, raised on another thread as a real port does.
+using System.ComponentModel;
+using System.Threading;
+
+namespace System.IO.Ports
+{
+    public delegate void SerialDataReceivedEventHandler(object sender, SerialDataReceivedEventArgs e);
+
+    public class SerialDataReceivedEventArgs : EventArgs
+    {
+    }
+
+    public class SerialPort : Component
+    {
+        StandIn.Instrument instrument;
+        string received = "";
+
+        public SerialPort(IContainer container)
+        {
+            container.Add(this);
+        }
+
+        public string PortName { get; set; }
+        public int BaudRate { get; set; }
+        public int DataBits { get; set; }
+        public Parity Parity { get; set; }
+        public StopBits StopBits { get; set; }
+        public string NewLine { get; set; }
+        public event SerialDataReceivedEventHandler DataReceived;
+
+        public bool IsOpen
+        {
+            get { return instrument != null; }
+        }
+
+        public void Open()
+        {
+            StandIn.Instrument attached = StandIn.Instrument.Current;
+            if (attached == null || attached.PortName != PortName)
+                throw new IOException("The port '" + PortName + "' does not exist.");
+            instrument = attached;
+        }
+
+        public void Close()
+        {
+            instrument = null;
+        }
+
+        public void Write(string text)
+        {
+            if (instrument == null)
+                throw new InvalidOperationException("The port is closed.");
+            string reply = instrument.Receive(text);
+            if (reply == "")
+                return;
+            lock (this)
+                received += reply;
+            ThreadPool.QueueUserWorkItem(delegate
+            {
+                SerialDataReceivedEventHandler handler = DataReceived;
+                if (handler != null)
+                    handler(this, new SerialDataReceivedEventArgs());
+            });
+        }
+
+        public string ReadExisting()
+        {
+            lock (this)
+            {
+                string text = received;
+                received = "";
+                return text;
+            }
+        }
+    }
+}
