@@ -222,7 +222,7 @@ namespace aFrameEdit
 
         /// <summary>
         /// Same pattern for edited tone parameters. Yes writes both edit buffers to the project; No
-        /// only drops the edited flags and buttons without reloading data. Returns -1 on cancel.
+        /// drops the edited flags and buttons without reloading data. Returns -1 on cancel.
         /// </summary>
         int alertToneChangeAndOperation()
         {
@@ -255,6 +255,8 @@ namespace aFrameEdit
                     button_effect_original.Enabled = false;
                     button_inst_save.Enabled = false;
                     button_effect_save.Enabled = false;
+                    comboBox_inst_name.Enabled = true;
+                    comboBox_effect_name.Enabled = true;
                 }
                 else if (result == DialogResult.Cancel)
                 {

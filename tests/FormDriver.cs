@@ -22,6 +22,8 @@ namespace aFrameEdit.Tests
         [SetUp]
         public void OpenMainForm()
         {
+            messages.Clear();
+            answers.Clear();
             instrument = Instrument.Current = new Instrument();
             form = new MainForm();
             form.Show();
@@ -86,6 +88,13 @@ namespace aFrameEdit.Tests
         protected void Click(string button)
         {
             Get<Button>(button).PerformClick();
+        }
+
+        // A user's pick from a list: the item is selected and the pick committed.
+        protected static void Pick(ComboBox box, int index)
+        {
+            box.SelectedIndex = index;
+            Call(box, "OnSelectionChangeCommitted", EventArgs.Empty);
         }
 
         protected static T Get<T>(object owner, string name)
