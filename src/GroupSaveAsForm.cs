@@ -42,9 +42,9 @@ namespace aFrameEdit
             dataGridView_grp_saveAs.Columns[1].Width = 120;  //楽器トーンの幅
             dataGridView_grp_saveAs.Columns[2].Width = 120;  //エフェクトトーンの幅
             dataGridView_grp_saveAs.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.None;
-            // The grid already has one row for new entries, so gMax - 1 added rows give gMax rows
-            // in total.
-            for (int cnt = 0; cnt < gMax - 1; cnt++)
+            // Every entry gets a row of its own: the row for new entries keeps no values under Mono.
+            dataGridView_grp_saveAs.AllowUserToAddRows = false;
+            for (int cnt = 0; cnt < gMax; cnt++)
             {
                 dataGridView_grp_saveAs.Rows.Add();
             }
@@ -232,6 +232,8 @@ namespace aFrameEdit
         private void dataGridView_grp_saveAs_RowEnter(object sender, DataGridViewCellEventArgs e)
         {
             MainForm form = (MainForm)this.Owner;
+            // Under Mono, Dispose clears Owner first and the grid enters a row once more.
+            if (form == null) return;
             // Add and remove apply only to the last entry, so they are shown only when that row is
             // entered.
             if (e.RowIndex == form.prjGroupList.gMax - 1)

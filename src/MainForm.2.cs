@@ -140,8 +140,8 @@ namespace aFrameEdit
 
         /// <summary>
         /// Selects a group and number on the device, reloads both edit buffers, then redraws only
-        /// if both reads succeeded. The working data is replaced with a deep copy of the cancel
-        /// snapshot, so the two never share references.
+        /// if both reads succeeded. The cancel snapshot becomes a deep copy of the data just read,
+        /// so the two never share references.
         /// </summary>
         public void changeGroupInternal(int grp, int num)
         {
@@ -151,7 +151,7 @@ namespace aFrameEdit
             stat = 0;
             stat |= getEditBuff(0);
             stat |= getEditBuff(1);
-            currentToneData = (CurrentToneData)objectUtil.DeepCopy(currentToneDataCopyForCancel);
+            currentToneDataCopyForCancel = (CurrentToneData)objectUtil.DeepCopy(currentToneData);
             if (stat == 0)
             {
                 setLabels();

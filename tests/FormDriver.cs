@@ -37,7 +37,7 @@ namespace aFrameEdit.Tests
         public void CloseMainForm()
         {
             answerTimer.Dispose();
-            foreach (Form open in new List<Form>(Application.OpenForms.Cast<Form>()))
+            foreach (Form open in Application.OpenForms.Cast<Form>().Reverse().ToList())
                 open.Dispose();
             Assert.IsEmpty(answers, "message boxes expected but not shown");
         }
