@@ -157,7 +157,7 @@ namespace StandIn
                 return Upload(line);
             int colon = line.IndexOf(':');
             string command = colon < 0 ? line : line.Substring(0, colon);
-            string[] args = colon < 0 ? new string[0] : line.Substring(colon + 1).Split(new char[] { ',' }, 3);
+            string[] args = colon < 0 ? new string[0] : line.Substring(colon + 1).Split(',');
             Func<int, int> arg = i => int.Parse(args[i]);
             switch (command)
             {
@@ -197,7 +197,6 @@ namespace StandIn
                     Select(arg(0), arg(1));
                     return "0";
                 case "aFE1":
-                    args = line.Substring(colon + 1).Split(',');
                     if (arg(2) < 1 || arg(2) > 40)
                         return "2";
                     GroupInst[arg(0), arg(1)] = InstNum;
@@ -212,10 +211,10 @@ namespace StandIn
                         EffectNum = arg(1);
                     return "0";
                 case "aFE3":
-                    EditBuff[arg(0)].values[arg(1)] = int.Parse(args[2].Split(',')[0]);
+                    EditBuff[arg(0)].values[arg(1)] = arg(2);
                     return "0";
                 case "aFE4":
-                    EditBuff[arg(0)].name = args[2];
+                    EditBuff[arg(0)].name = line.Substring(colon + 1).Split(new char[] { ',' }, 3)[2];   // the name may hold commas
                     return "0";
                 case "aFE5":
                     Tones[arg(0)][arg(1)] = EditBuff[arg(0)].Copy();

@@ -69,48 +69,41 @@ namespace aFrameEdit.Tests
             Assert.AreEqual(106, instrument.EditBuff[1].values[4]);
         }
 
+        // Row 6 of either side: one step up, Original back and forth, then Save.
+        void OriginalTogglesAndSaveWritesTheTone(string side, int sel, int tone)
+        {
+            Connect();
+            ComboBox box = Get<ComboBox[]>(side + "ComboBoxArray")[6];
+            Get<Button[]>(side + "IncButtonArray")[6].PerformClick();
+            string buttons = "button_" + side.ToLower();
+
+            Click(buttons + "_original");
+            Assert.AreEqual("0", box.Text);
+            Assert.AreEqual(0, instrument.EditBuff[sel].values[6]);
+            Assert.AreEqual("Edited", Get<Button>(buttons + "_original").Text);
+            Click(buttons + "_original");
+            Assert.AreEqual("1", box.Text);
+            Assert.AreEqual(1, instrument.EditBuff[sel].values[6]);
+
+            Click(buttons + "_save");
+            Assert.AreEqual(1, instrument.Tones[sel][tone].values[6]);
+            Assert.IsFalse(Get<Button>(buttons + "_save").Enabled);
+            Click("button_next_tone");
+            Click("button_prev_tone");
+            Assert.AreEqual("1", box.Text);
+            Assert.IsEmpty(messages);
+        }
+
         [Test]
         public void InstrumentOriginalTogglesAndSaveWritesTheTone()
         {
-            Connect();
-            ComboBox attack = Get<ComboBox[]>("InstComboBoxArray")[6];
-            Get<Button[]>("InstIncButtonArray")[6].PerformClick();
-
-            Click("button_inst_original");
-            Assert.AreEqual("0", attack.Text);
-            Assert.AreEqual(0, instrument.EditBuff[0].values[6]);
-            Assert.AreEqual("Edited", Get<Button>("button_inst_original").Text);
-            Click("button_inst_original");
-            Assert.AreEqual("1", attack.Text);
-            Assert.AreEqual(1, instrument.EditBuff[0].values[6]);
-
-            Click("button_inst_save");
-            Assert.AreEqual(1, instrument.Tones[0][0].values[6]);
-            Assert.IsFalse(Get<Button>("button_inst_save").Enabled);
-            Click("button_next_tone");
-            Click("button_prev_tone");
-            Assert.AreEqual("1", attack.Text);
-            Assert.IsEmpty(messages);
+            OriginalTogglesAndSaveWritesTheTone("Inst", 0, 0);
         }
 
         [Test]
         public void EffectOriginalTogglesAndSaveWritesTheTone()
         {
-            Connect();
-            ComboBox feedback = Get<ComboBox[]>("EffectComboBoxArray")[6];
-            Get<Button[]>("EffectIncButtonArray")[6].PerformClick();
-
-            Click("button_effect_original");
-            Assert.AreEqual("0", feedback.Text);
-            Assert.AreEqual(0, instrument.EditBuff[1].values[6]);
-            Click("button_effect_original");
-            Assert.AreEqual(1, instrument.EditBuff[1].values[6]);
-
-            Click("button_effect_save");
-            Assert.AreEqual(1, instrument.Tones[1][1].values[6]);
-            Click("button_next_tone");
-            Click("button_prev_tone");
-            Assert.AreEqual("1", feedback.Text);
+            OriginalTogglesAndSaveWritesTheTone("Effect", 1, 1);
         }
     }
 }
