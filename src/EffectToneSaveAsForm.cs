@@ -32,19 +32,19 @@ namespace aFrameEdit
             MainForm owner = (MainForm)Owner;
             string newName2;
 
-            // A name without ':' is a bare name, so the "Enn:" slot prefix is added, e.g. slot
-            // index 4 and "Hall" gives "E05:Hall". With a colon, everything after the first ':' is
-            // kept as the bare name.
+            // A name without this slot's "Enn:" prefix is a bare name, so the prefix is added,
+            // e.g. slot index 4 and "Hall" gives "E05:Hall". With the prefix, everything after the
+            // first ':' is kept as the bare name.
             string[] cut = newName.Split(':');
-            if (cut.Length == 1)
+            if (!newName.StartsWith("E" + (selectToneIndex + 1).ToString("00") + ":"))
             {
                 if (newName.Length > 12)
                 {
                     MessageBox.Show("Name length is longger.\nInput within 12 characters.");
                     return;
                 }
-                newName2 = cut[0];
-                newName = "E" + (selectToneIndex + 1).ToString("00") + ":" + cut[0];
+                newName2 = newName;
+                newName = "E" + (selectToneIndex + 1).ToString("00") + ":" + newName2;
             }
             else
             {

@@ -215,8 +215,8 @@ namespace aFrameEdit
             int maxGrp;
             currentRow = dataGridView_grp_saveAs.CurrentRow.Index; ;
             maxGrp = form.prjGroupList.gMax;
-            // Removal drops the last entry and selects the one before it; on a one-entry bank this
-            // index becomes -1.
+            // Removal drops the last entry and selects the one before it; it is not offered on a
+            // one-entry bank.
             form.changeGroupInternal(seledGrp, currentRow - 1); //グループ削除後、一つ前を表示します
             form.writeGroup(seledGrp, currentRow - 1, maxGrp - 1);
             form.isTonePairChanged = false;                     //「Group is Changed」フラグのクリア
@@ -235,13 +235,13 @@ namespace aFrameEdit
             // Under Mono, Dispose clears Owner first and the grid enters a row once more.
             if (form == null) return;
             // Add and remove apply only to the last entry, so they are shown only when that row is
-            // entered.
+            // entered; remove only when another entry is left.
             if (e.RowIndex == form.prjGroupList.gMax - 1)
             {
                 button_group_saveAs_add.Enabled = true;
-                button_group_saveAs_remove.Enabled = true;
+                button_group_saveAs_remove.Enabled = form.prjGroupList.gMax > 1;
                 button_group_saveAs_add.Visible = true;
-                button_group_saveAs_remove.Visible = true;
+                button_group_saveAs_remove.Visible = form.prjGroupList.gMax > 1;
             }
             else
             {

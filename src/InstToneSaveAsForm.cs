@@ -39,10 +39,10 @@ namespace aFrameEdit
             string[] strs;
 
             instName = instSaveAscomboBox.Text;
-            // A name with no colon gets an "I" and number prefix added, for example index 2
-            // becomes "I03:Snare". A name with a colon keeps its typed prefix.
+            // A name without this slot's prefix gets an "I" and number prefix added, for example
+            // index 2 becomes "I03:Snare". A name with it keeps its typed prefix.
             strs = instName.Split(':');
-            if (strs.Length == 1)
+            if (!instName.StartsWith("I" + (selectToneIndex + 1).ToString("00") + ":"))
             {
                 // The 12-character limit leaves room for the 4-character "Inn:" prefix, matching
                 // the 16-character limit on the other branch.
@@ -51,8 +51,8 @@ namespace aFrameEdit
                     MessageBox.Show("Name length is longger." + "\n" + "Input within 12 characters.");
                     return;
                 }
-                setStr = strs[0];
-                instName = "I" + (selectToneIndex + 1).ToString("00") + ":" + strs[0];
+                setStr = instName;
+                instName = "I" + (selectToneIndex + 1).ToString("00") + ":" + setStr;
             }
             else
             {

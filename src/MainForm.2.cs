@@ -943,6 +943,10 @@ namespace aFrameEdit
                         return;
                     }
                 }
+                else
+                {
+                    return;
+                }
             }
             else
             {

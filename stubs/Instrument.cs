@@ -33,6 +33,10 @@ namespace StandIn
         public string Version = "VER.1.00-0001";
         public int Mode;
         public bool EditMode;
+        public bool PortInUse;                                  // another program holds the port
+        public bool ReplyByLines;                               // replies come a line at a time
+        public List<string> Unanswered = new List<string>();    // requests it leaves unanswered
+        public List<string> OtherPorts = new List<string>();    // other adapters of the same model
 
         public Tone[][] Tones = { new Tone[80], new Tone[80] };   // 0 instrument, 1 effect
         public int[] GroupMax = new int[8];
@@ -159,6 +163,8 @@ namespace StandIn
             string command = colon < 0 ? line : line.Substring(0, colon);
             string[] args = colon < 0 ? new string[0] : line.Substring(colon + 1).Split(',');
             Func<int, int> arg = i => int.Parse(args[i]);
+            if (Unanswered.Contains(command))
+                return null;
             switch (command)
             {
                 case "aFG0":

@@ -1,6 +1,7 @@
 // Stand-in for System.Management, built only where the OS is not Windows: WMI is Windows', and
 // Mono's ManagementClass throws. Only the members InitComPort calls; "Win32_SerialPort" lists the
-// serial ports attached, here the stand-in instrument's, as "<device name> (<port>)".
+// serial ports attached, here the stand-in instrument's and its other adapters', as
+// "<device name> (<port>)".
 using System.Collections.Generic;
 
 namespace System.Management
@@ -20,10 +21,15 @@ namespace System.Management
             StandIn.Instrument attached = StandIn.Instrument.Current;
             if (path == "Win32_SerialPort" && attached != null)
             {
-                ManagementObject port = new ManagementObject();
-                port.properties["Caption"] = attached.DeviceName + " (" + attached.PortName + ")";
-                port.properties["DeviceID"] = attached.PortName;
-                ports.Add(port);
+                List<string> names = new List<string> { attached.PortName };
+                names.AddRange(attached.OtherPorts);
+                foreach (string name in names)
+                {
+                    ManagementObject port = new ManagementObject();
+                    port.properties["Caption"] = attached.DeviceName + " (" + name + ")";
+                    port.properties["DeviceID"] = name;
+                    ports.Add(port);
+                }
             }
             return ports;
         }

@@ -1,8 +1,10 @@
 // Stand-in for System.IO.Ports.SerialPort, built only where the OS is not Windows: under Mono on
 // Linux a real port never raises DataReceived. Only the members the program calls; Open attaches
 // to the stand-in instrument on PortName, Write hands it the text and each reply comes back as
-// one DataReceived, raised on another thread as a real port does.
+// one DataReceived (or one a line, when the instrument says so), raised on another thread as a
+// real port does.
 using System.ComponentModel;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace System.IO.Ports
@@ -41,6 +43,8 @@ namespace System.IO.Ports
             StandIn.Instrument attached = StandIn.Instrument.Current;
             if (attached == null || attached.PortName != PortName)
                 throw new IOException("The port '" + PortName + "' does not exist.");
+            if (attached.PortInUse)
+                throw new UnauthorizedAccessException("Access to the port '" + PortName + "' is denied.");
             instrument = attached;
         }
 
@@ -56,14 +60,34 @@ namespace System.IO.Ports
             string reply = instrument.Receive(text);
             if (reply == "")
                 return;
-            lock (this)
-                received += reply;
+            if (!instrument.ReplyByLines)
+            {
+                lock (this)
+                    received += reply;
+                ThreadPool.QueueUserWorkItem(delegate { RaiseDataReceived(); });
+                return;
+            }
+            // A line at a time, as a slow link hands a reply on: every line has its own
+            // DataReceived, and all of them come before Write returns.
+            ManualResetEvent done = new ManualResetEvent(false);
             ThreadPool.QueueUserWorkItem(delegate
             {
-                SerialDataReceivedEventHandler handler = DataReceived;
-                if (handler != null)
-                    handler(this, new SerialDataReceivedEventArgs());
+                foreach (Match line in Regex.Matches(reply, "[^\n]*\n"))
+                {
+                    lock (this)
+                        received += line.Value;
+                    RaiseDataReceived();
+                }
+                done.Set();
             });
+            done.WaitOne();
+        }
+
+        void RaiseDataReceived()
+        {
+            SerialDataReceivedEventHandler handler = DataReceived;
+            if (handler != null)
+                handler(this, new SerialDataReceivedEventArgs());
         }
 
         public string ReadExisting()

@@ -97,6 +97,14 @@ namespace aFrameEdit.Tests
             Call(box, "OnSelectionChangeCommitted", EventArgs.Empty);
         }
 
+        // A user's typed entry in a text list: the text, selected, and the entry committed.
+        protected static void Type(ComboBox box, string text)
+        {
+            box.Text = text;
+            box.SelectAll();
+            Call(box, "OnSelectionChangeCommitted", EventArgs.Empty);
+        }
+
         protected static T Get<T>(object owner, string name)
         {
             FieldInfo info = owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);

@@ -23,6 +23,14 @@ namespace aFrameEdit.Tests
         }
 
         [Test]
+        public void FindsTheFirstOfTwoAdaptersOfTheSameModel()
+        {
+            instrument.OtherPorts.Add("COM4");
+            WaitFor(() => Get<ToolStripButton>("toolStripButton_Con").Enabled);
+            Assert.AreEqual("COM3", Get<string>("aFramePortName"));
+        }
+
+        [Test]
         public void ConnectShowsTheCurrentToneAndEnablesTheUI()
         {
             Connect();
@@ -40,6 +48,41 @@ namespace aFrameEdit.Tests
             Assert.IsTrue(Get<Button>("button_bank_A").Enabled);
             Assert.IsTrue(Get<ComboBox>("comboBox_inst_name").Enabled);
             Assert.IsFalse(Get<ToolStripButton>("toolStripButton_Con").Enabled);
+        }
+
+        [Test]
+        public void ConnectGathersRepliesThatComeALineAtATime()
+        {
+            instrument.ReplyByLines = true;
+            Connect();
+
+            Assert.AreEqual(80, Get<ComboBox>("comboBox_inst_name").Items.Count);
+            Assert.AreEqual("E02:Effect 02", Get<ComboBox>("comboBox_effect_name").Text);
+            Assert.AreEqual("440", Get<ComboBox[]>("InstComboBoxArray")[3].Text);
+        }
+
+        [Test]
+        public void ConnectStopsWhenTheModeQueryIsUnanswered()
+        {
+            instrument.Unanswered.Add("aFG1");
+            Connect();
+
+            Assert.IsFalse(Get<Button>("button_bank_A").Enabled);
+            Assert.IsTrue(Get<ToolStripButton>("toolStripButton_Con").Enabled);
+        }
+
+        [Test]
+        public void ConnectAgainAfterABusyPortTakesEachReplyOnce()
+        {
+            instrument.PortInUse = true;
+            Connect();
+            StringAssert.Contains("denied", messages[0]);
+            instrument.PortInUse = false;
+            messages.Clear();
+            Connect();
+
+            Assert.IsEmpty(messages);
+            Assert.IsTrue(Get<Button>("button_bank_A").Enabled);
         }
 
         [Test]

@@ -32,6 +32,8 @@ namespace aFrameEdit.Tests
             Pick(boxes[9], 2);
             Assert.AreEqual(2, instrument.EditBuff[0].values[9]);
             Assert.AreEqual("Minor", boxes[9].Text);
+            Type(boxes[5], "+0.29");
+            Assert.AreEqual(29, instrument.EditBuff[0].values[5]);
 
             Click("button_categ_Mix");
             inc[5].PerformClick();
@@ -67,6 +69,11 @@ namespace aFrameEdit.Tests
             Pick(Get<ComboBox>("comboBox_effect_name"), 2);
             inc[4].PerformClick();
             Assert.AreEqual(106, instrument.EditBuff[1].values[4]);
+
+            Pick(Get<ComboBox>("comboBox_effect_name"), 3);
+            Type(boxes[3], "5");
+            Assert.AreEqual(5, instrument.EditBuff[1].values[3]);
+            Assert.AreEqual("5", boxes[3].Text);
         }
 
         // Row 6 of either side: one step up, Original back and forth, then Save.

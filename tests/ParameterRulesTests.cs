@@ -85,6 +85,7 @@ namespace aFrameEdit.Tests
                 Assert.AreEqual(i, form.getPowTblIndex(table[i]));
                 Assert.AreEqual(i, form.getPowTblIndex(table[i + 1] - 1));
             }
+            Assert.DoesNotThrow(() => form.getPowTblIndex(table[table.Length - 1]));
             int[] type = Get<int[]>("atdaValTypeTable");
             int[] min = Get<int[]>("atdaMinValArray");
             int[] max = Get<int[]>("atdaMaxValArray");

@@ -134,6 +134,12 @@ namespace aFrameEdit.Tests
             Assert.AreEqual(3, instrument.GroupMax[0]);
             Assert.AreEqual("GRP A-03/3", Get<Label>("label_tone_info").Text);
             Assert.AreEqual("2", Get<ComboBox[]>("InstComboBoxArray")[6].Text);
+
+            saveAs = OpenForm<GroupSaveAsForm>("button_group_saveAs");
+            Get<Button>(saveAs, "button_group_saveAs_prev").PerformClick();
+            Assert.AreEqual(1, Get<DataGridView>(saveAs, "dataGridView_grp_saveAs").Rows.Count);
+            Assert.IsTrue(Get<Button>(saveAs, "button_group_saveAs_add").Visible);
+            Assert.IsFalse(Get<Button>(saveAs, "button_group_saveAs_remove").Visible);
         }
     }
 }
