@@ -35,8 +35,9 @@ namespace aFrameEdit
             // A name without this slot's "Enn:" prefix is a bare name, so the prefix is added,
             // e.g. slot index 4 and "Hall" gives "E05:Hall". With the prefix, everything after the
             // first ':' is kept as the bare name.
+            string prefix = "E" + (selectToneIndex + 1).ToString("00") + ":";
             string[] cut = newName.Split(':');
-            if (!newName.StartsWith("E" + (selectToneIndex + 1).ToString("00") + ":"))
+            if (!newName.StartsWith(prefix))
             {
                 if (newName.Length > 12)
                 {
@@ -44,7 +45,7 @@ namespace aFrameEdit
                     return;
                 }
                 newName2 = newName;
-                newName = "E" + (selectToneIndex + 1).ToString("00") + ":" + newName2;
+                newName = prefix + newName2;
             }
             else
             {

@@ -41,8 +41,9 @@ namespace aFrameEdit
             instName = instSaveAscomboBox.Text;
             // A name without this slot's prefix gets an "I" and number prefix added, for example
             // index 2 becomes "I03:Snare". A name with it keeps its typed prefix.
+            string prefix = "I" + (selectToneIndex + 1).ToString("00") + ":";
             strs = instName.Split(':');
-            if (!instName.StartsWith("I" + (selectToneIndex + 1).ToString("00") + ":"))
+            if (!instName.StartsWith(prefix))
             {
                 // The 12-character limit leaves room for the 4-character "Inn:" prefix, matching
                 // the 16-character limit on the other branch.
@@ -52,7 +53,7 @@ namespace aFrameEdit
                     return;
                 }
                 setStr = instName;
-                instName = "I" + (selectToneIndex + 1).ToString("00") + ":" + setStr;
+                instName = prefix + setStr;
             }
             else
             {
