@@ -30,7 +30,7 @@ namespace aFrameEdit
         {
             string newName = effectSaveAscomboBox.Text;
             MainForm owner = (MainForm)Owner;
-            string newName2;
+            string bareName;
 
             // A name without this slot's "Enn:" prefix is a bare name, so the prefix is added,
             // e.g. slot index 4 and "Hall" gives "E05:Hall". With the prefix, everything after the
@@ -44,8 +44,8 @@ namespace aFrameEdit
                     MessageBox.Show("Name length is longger.\nInput within 12 characters.");
                     return;
                 }
-                newName2 = newName;
-                newName = prefix + newName2;
+                bareName = newName;
+                newName = prefix + bareName;
             }
             else
             {
@@ -56,21 +56,21 @@ namespace aFrameEdit
                     MessageBox.Show("Name length is longger.\nInput within 16 characters include tone number.");
                     return;
                 }
-                newName2 = "";
+                bareName = "";
                 for (int i = 1; i < cut.Length - 1; i++)
                 {
-                    newName2 = newName2 + cut[i] + ":";
+                    bareName = bareName + cut[i] + ":";
                 }
-                newName2 += cut[cut.Length - 1];
+                bareName += cut[cut.Length - 1];
             }
 
             // The project list keeps the prefixed name, while the edit buffer and tone data take
             // the bare name.
             owner.currentToneInfo.toneName.effectName = newName;
-            owner.currentToneData.effectToneData.name = newName2;
+            owner.currentToneData.effectToneData.name = bareName;
             owner.prjToneNameList.effectNames[selectToneIndex] = newName;
 
-            owner.changeEditBuffName(1, newName2);
+            owner.changeEditBuffName(1, bareName);
             owner.writeEditBuffToProject(1, selectToneIndex);
 
             owner.isToneEffectEdited = false;

@@ -29,30 +29,30 @@ namespace aFrameEdit
         int waitAndGetLines(int lineNum, ref List<String> replyData)
         {
             int err = 0;
-            int totalLineAcount = 0;
+            int totalLineCount = 0;
             string receivedStrAll = "";
             // Lines are counted by newlines across chunks, so a line split over two receive events
             // is counted once, when its newline arrives.
-            while (totalLineAcount < lineNum)
+            while (totalLineCount < lineNum)
             {
-                isSerialTimerout = false;
+                isSerialTimeout = false;
                 timer.Start();
                 // Busy-waits on flags set by the receive handler and by OnElapsedTimer; the loop
                 // spins the calling thread until one of them changes.
                 while (!isSerialRcved)
                 {
-                    if (isSerialTimerout) break;
+                    if (isSerialTimeout) break;
                 }
                 timer.Stop();
                 // Clearing the flag after each wait means the next wait blocks for fresh data
                 // instead of reusing this event.
                 isSerialRcved = false;
-                if (!isSerialTimerout)
+                if (!isSerialTimeout)
                 {
                     String receivedStr = getStringfromRcvdData();
                     if (receivedStr != null)
                     {
-                        totalLineAcount += (receivedStr.Length - receivedStr.Replace("\n", "").Length);
+                        totalLineCount += (receivedStr.Length - receivedStr.Replace("\n", "").Length);
                         receivedStrAll += receivedStr;
                         continue;
                     }
@@ -84,15 +84,15 @@ namespace aFrameEdit
         private int waitAndGetLines(ref List<String> replyData)
         {
             int err = 0;
-            isSerialTimerout = false;
+            isSerialTimeout = false;
             timer.Start();
             while (!isSerialRcved)
             {
-                if (isSerialTimerout) break;
+                if (isSerialTimeout) break;
             }
             timer.Stop();
             isSerialRcved = false;
-            if (!isSerialTimerout)
+            if (!isSerialTimeout)
             {
                 String[] receivedStr = getStringArrayfromRcvdData();
                 if (receivedStr != null)
@@ -119,15 +119,15 @@ namespace aFrameEdit
         private int waitAndGetLines(ref String rcvString)
         {
             int err = 0;
-            isSerialTimerout = false;
+            isSerialTimeout = false;
             timer.Start();
             while (!isSerialRcved)
             {
-                if (isSerialTimerout) break;
+                if (isSerialTimeout) break;
             }
             timer.Stop();
             isSerialRcved = false;
-            if (!isSerialTimerout)
+            if (!isSerialTimeout)
             {
                 rcvString = getStringfromRcvdData();
             }
@@ -1190,7 +1190,7 @@ namespace aFrameEdit
         /// </summary>
         private void OnElapsedTimer(object sender, ElapsedEventArgs e)
         {
-            isSerialTimerout = true;
+            isSerialTimeout = true;
         }
 
 

@@ -33,11 +33,11 @@ namespace aFrameEdit
         public bool isTonePairChanged;
         bool isEditMode;
         bool isDevFound;
-        bool is1st;
+        bool isPortConfigured;
 
         // Set by the receive thread and the timer thread while the UI thread waits on them.
         volatile bool isSerialRcved;
-        volatile bool isSerialTimerout;
+        volatile bool isSerialTimeout;
         string serialRcvData;
         System.Timers.Timer timer;
 
@@ -884,7 +884,7 @@ namespace aFrameEdit
                     _value = getStdelayValue(index, valStr, preVal);
                     break;
                 case 3: 
-                    _value = getStchrousValue(index, valStr, preVal);
+                    _value = getStchorusValue(index, valStr, preVal);
                     break;
                 case 4: 
                     _value = getStflangerValue(index, valStr, preVal);
