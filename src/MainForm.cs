@@ -444,7 +444,7 @@ namespace aFrameEdit
                 }
                 else{
                     // Type 2, Type3の場合
-                    InstComboBoxArray[i].Text = getAtdaValue(_pos+i, (int)currentToneData.instToneData.pVal[_pos+i]);
+                    InstComboBoxArray[i].Text = getAtdaValue(_pos+i, currentToneData.instToneData.pVal[_pos+i]);
                     InstDecButtonArray[i].Visible = true;
                     InstIncButtonArray[i].Visible = true;
                 }
@@ -560,7 +560,7 @@ namespace aFrameEdit
                 }
                 else{
                     // Type 2, Type3の場合
-                    EffectComboBoxArray[i].Text = getEffectValString(_algo, i, (int)currentToneData.effectToneData.pVal[i]);
+                    EffectComboBoxArray[i].Text = getEffectValString(_algo, i, currentToneData.effectToneData.pVal[i]);
                     EffectDecButtonArray[i].Visible = true;
                     EffectIncButtonArray[i].Visible = true;
                 }
