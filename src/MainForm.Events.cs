@@ -9,13 +9,6 @@ using System.Windows.Forms;
 using System.Timers;
 using System.Management;
 
-using uint8_t = System.Byte;
-using uint16_t = System.UInt16;
-using uint32_t = System.UInt32;
-using int8_t = System.SByte;
-using int16_t = System.Int16;
-using int32_t = System.Int32;
-
 namespace aFrameEdit
 {
     public partial class MainForm : Form
@@ -277,9 +270,9 @@ namespace aFrameEdit
         {
             int retval = 0;
             // チェックサムチェック
-            int16_t version = (int16_t)int.Parse(lines[0]);
+            Int16 version = (Int16)int.Parse(lines[0]);
             String name = lines[1];
-            int16_t offset = (int16_t)int.Parse(lines[2]);
+            Int16 offset = (Int16)int.Parse(lines[2]);
             String[] data = lines[3].Split(',');
 
             int checksum = int.Parse(lines[4]);
