@@ -70,7 +70,6 @@ namespace aFrameEdit
             int groupNum;
             string prefix;
             string suffix;
-            string grpStr;
 
             groupNum = group;   //グループ番号を設定
             // Banks 4 to 7 reuse letters A to D with a "'" suffix. For example, group 5 gives 1 +
@@ -85,9 +84,7 @@ namespace aFrameEdit
                 suffix = "-";
             }
             prefix = (groupNum + 10).ToString("X");  //A-Dを用いる
-            grpStr = prefix + suffix;
-
-            return grpStr;
+            return prefix + suffix;
         }
 
         //メモリー番号をひとつ前（左）に移動
@@ -95,21 +92,20 @@ namespace aFrameEdit
         {
             // Owner must be a MainForm, or the cast throws; the same holds in every handler below.
             MainForm form = (MainForm)this.Owner;
-            int prevGrp = seledGrp;
             int group;
             // The row is read before the grid is rebuilt, because clearing the grid removes the
             // current row.
             int currentRow = dataGridView_grp_saveAs.CurrentRow.Index;
 
             //左へメモリー番号移動（先頭から左は末尾）
-            if (prevGrp == 0)
+            if (seledGrp == 0)
             {
                 // Wraps from the first bank to the last, so the eight banks form a ring.
                 group = 7;
             }
             else
             {
-                group = prevGrp - 1;
+                group = seledGrp - 1;
             }
             // The owner's group list is reloaded for the new bank before the grid is rebuilt from
             // it.
@@ -135,18 +131,17 @@ namespace aFrameEdit
         private void button_group_saveAs_next_Click(object sender, EventArgs e)
         {
             MainForm form = (MainForm)this.Owner;
-            int nextGrp = seledGrp;
             int group;
             int currentRow = dataGridView_grp_saveAs.CurrentRow.Index;
 
             //右へメモリー番号移動（末尾から右は先頭）
-            if (nextGrp == 7)
+            if (seledGrp == 7)
             {
                 group = 0;
             }
             else
             {
-                group = nextGrp + 1;
+                group = seledGrp + 1;
             }
             form.getProjectGroupList(group);
 
@@ -213,7 +208,7 @@ namespace aFrameEdit
             MainForm form = (MainForm)this.Owner;
             int currentRow;
             int maxGrp;
-            currentRow = dataGridView_grp_saveAs.CurrentRow.Index; ;
+            currentRow = dataGridView_grp_saveAs.CurrentRow.Index;
             maxGrp = form.prjGroupList.gMax;
             // Removal drops the last entry and selects the one before it; it is not offered on a
             // one-entry bank.

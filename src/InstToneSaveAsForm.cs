@@ -106,12 +106,9 @@ namespace aFrameEdit
 
         private void instSaveAscomboBox_SelectionChangeCommitted(object sender, EventArgs e)
         {
-            ComboBox cb;
-
-            cb = (ComboBox)sender;
             // Only a list choice changes the target slot; typing new text keeps the original
             // index.
-            this.selectToneIndex = cb.SelectedIndex;
+            this.selectToneIndex = ((ComboBox)sender).SelectedIndex;
         }
 
         protected override void Dispose(bool disposing)

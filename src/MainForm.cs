@@ -968,7 +968,7 @@ namespace aFrameEdit
             writeData(cmd + grp + "," + num + ",1\r\n");
             if(waitAndGetLines(ref retLines) == 0){
                 // int.Parse throws when the first reply line is not a number.
-                int _res = int.Parse(retLines[0]);
+                int.Parse(retLines[0]);
             }
         }
         private void selectGroup(int grp, int num)
@@ -977,7 +977,7 @@ namespace aFrameEdit
             List<string> retLines = new List<string>();
             writeData(cmd + grp + "," + num + ",1\r\n");
             if(waitAndGetLines(ref retLines) == 0){
-                int _res = int.Parse(retLines[0]);
+                int.Parse(retLines[0]);
             }
         }
         private void writeGroup()
@@ -990,7 +990,7 @@ namespace aFrameEdit
             // The write request carries the group's tone count after grp and num.
             writeData(cmd + grp + "," + num + "," + max + ",1\r\n");
             if(waitAndGetLines(ref retLines) == 0){
-                int _res = int.Parse(retLines[0]);
+                int.Parse(retLines[0]);
             }
         }
         public void writeGroup(int grp, int num, int max)
@@ -999,7 +999,7 @@ namespace aFrameEdit
             List<string> retLines = new List<string>();
             writeData(cmd + grp + "," + num + "," + max + ",1\r\n");
             if(waitAndGetLines(ref retLines) == 0){
-                int _res = int.Parse(retLines[0]);
+                int.Parse(retLines[0]);
             }
         }
         public int changeToneNum(int sel, int num)
@@ -1023,7 +1023,7 @@ namespace aFrameEdit
             string cmd = "aFE3:";
             writeData(cmd + sel + "," + num + "," + value + ",1\r\n");
             if(waitAndGetLines(ref retLines) == 0){
-                int _res = int.Parse(retLines[0]);
+                int.Parse(retLines[0]);
             }
 
         }
@@ -1035,7 +1035,7 @@ namespace aFrameEdit
             // request is split.
             writeData(cmd + sel + ",1," + name +"\r\n");
             if(waitAndGetLines(ref retLines) == 0){
-                int _res = int.Parse(retLines[0]);
+                int.Parse(retLines[0]);
             }
         }
         public void writeEditBuffToProject(int sel, int num)
@@ -1044,7 +1044,7 @@ namespace aFrameEdit
             string cmd = "aFE5:";
             writeData(cmd + sel + "," + num + ",1\r\n");
             if(waitAndGetLines(ref retLines) == 0){
-                int _res = int.Parse(retLines[0]);
+                int.Parse(retLines[0]);
             }
 
         }
