@@ -803,30 +803,30 @@ namespace aFrameEdit
             string categstr = subnames[2];
             if (categstr == "Main")
             {
-                if (selectInstCateg != 0)
+                if (selectInstCateg != (int)InstCategory.Main)
                 {
                     selectInstCategPre = selectInstCateg;
-                    selectInstCateg = 0;
+                    selectInstCateg = (int)InstCategory.Main;
                     setInstCategButton();
                     setInstToneInfo();
                 }
             }
             else if (categstr == "Sub")
             {
-                if (selectInstCateg != 1)
+                if (selectInstCateg != (int)InstCategory.Sub)
                 {
                     selectInstCategPre = selectInstCateg;
-                    selectInstCateg = 1;
+                    selectInstCateg = (int)InstCategory.Sub;
                     setInstCategButton();
                     setInstToneInfo();
                 }
             }
             else if (categstr == "Xtra")
             {
-                if (selectInstCateg != 2)
+                if (selectInstCateg != (int)InstCategory.Xtra)
                 {
                     selectInstCategPre = selectInstCateg;
-                    selectInstCateg = 2;
+                    selectInstCateg = (int)InstCategory.Xtra;
                     setInstCategButton();
                     setInstToneInfo();
                 }
@@ -834,20 +834,20 @@ namespace aFrameEdit
 
             else if (categstr == "Dry")
             {
-                if (selectInstCateg != 3)
+                if (selectInstCateg != (int)InstCategory.Dry)
                 {
                     selectInstCategPre = selectInstCateg;
-                    selectInstCateg = 3;
+                    selectInstCateg = (int)InstCategory.Dry;
                     setInstCategButton();
                     setInstToneInfo();
                 }
             }
             else if (categstr == "Mute")
             {
-                if (selectInstCateg != 4)
+                if (selectInstCateg != (int)InstCategory.Mute)
                 {
                     selectInstCategPre = selectInstCateg;
-                    selectInstCateg = 4;
+                    selectInstCateg = (int)InstCategory.Mute;
                     setInstCategButton();
                     setInstToneInfo();
                 }
@@ -855,10 +855,10 @@ namespace aFrameEdit
 
             else if (categstr == "Mix")
             {
-                if (selectInstCateg != 5)
+                if (selectInstCateg != (int)InstCategory.Mix)
                 {
                     selectInstCategPre = selectInstCateg;
-                    selectInstCateg = 5;
+                    selectInstCateg = (int)InstCategory.Mix;
                     setInstCategButton();
                     setInstToneInfo();
                 }

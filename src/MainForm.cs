@@ -143,7 +143,7 @@ namespace aFrameEdit
             }
             // A previous category of -1 matches no case except default, so the first highlight
             // pass clears Mix.
-            selectInstCateg = 0;
+            selectInstCateg = (int)InstCategory.Main;
             selectInstCategPre = -1;
         }
 
