@@ -62,8 +62,8 @@ namespace aFrameEdit
             }
             // Text ending in CRLF splits into one extra empty element, which the RemoveAt below
             // drops. For example "12\r\n34\r\n" gives "12", "34", "" and leaves two lines.
-            String[] stlArray = receivedStrAll.Split(new String[] { "\r\n" }, StringSplitOptions.None);
-            replyData.AddRange(stlArray);
+            String[] lineArray = receivedStrAll.Split(new String[] { "\r\n" }, StringSplitOptions.None);
+            replyData.AddRange(lineArray);
             // If nothing was received, Split still yields one empty string, so this removes it and
             // replyData ends up unchanged.
             replyData.RemoveAt(replyData.Count - 1);
@@ -268,7 +268,7 @@ namespace aFrameEdit
         /// </summary>
         int checkCheckSum(List<String> lines)
         {
-            int retval = 0;
+            int sum = 0;
             // チェックサムチェック
             Int16 version = (Int16)int.Parse(lines[0]);
             String name = lines[1];
@@ -279,15 +279,15 @@ namespace aFrameEdit
 
             foreach (byte val in BitConverter.GetBytes(version))
             {
-                retval += val;
+                sum += val;
             }
             foreach (byte val in Encoding.ASCII.GetBytes(name))
             {
-                retval += val;
+                sum += val;
             }
             foreach (byte val in BitConverter.GetBytes(offset))
             {
-                retval += val;
+                sum += val;
             }
             foreach (string val in data)
             {
@@ -296,10 +296,10 @@ namespace aFrameEdit
                 if (val == "") continue;
                 foreach (byte val1 in BitConverter.GetBytes(Int16.Parse(val)))
                 {
-                    retval += val1;
+                    sum += val1;
                 }
             }
-            if (retval == checksum)
+            if (sum == checksum)
             {
                 return (0);
             }
@@ -469,8 +469,8 @@ namespace aFrameEdit
             }
             else if (valType == 2)
             {
-                int poww = currentToneData.instToneData.pVal[index + widgetIndex];
-                int powIndex = getPowTblIndex(poww);
+                int powVal = currentToneData.instToneData.pVal[index + widgetIndex];
+                int powIndex = getPowTblIndex(powVal);
                 if (type == "dec")
                 {
                     powIndex--;
@@ -479,8 +479,8 @@ namespace aFrameEdit
                 {
                     powIndex++;
                 }
-                int pi = Math.Abs(powIndex);
-                calc = MixPowTable[pi];
+                int absPowIndex = Math.Abs(powIndex);
+                calc = MixPowTable[absPowIndex];
                 if (powIndex < 0)
                 {
                     calc *= (-1);
@@ -587,16 +587,16 @@ namespace aFrameEdit
             String type = subnames[2]; // dec or inc
             // Effect parameters are indexed per algorithm: tables are looked up by algo and
             // widget, and pVal by widget alone.
-            int index = currentToneData.effectToneData.algo;
+            int algo = currentToneData.effectToneData.algo;
 
-            int valType = getEffectValType(index, widgetIndex);
+            int valType = getEffectValType(algo, widgetIndex);
             int val;
             int calc;
 
             if (valType == 1)
             {
                 // Same geometric stepping as the instrument path, keyed by algo*100 + widget.
-                double pre = effectFreqTypePreVal[index * 100 + widgetIndex];
+                double pre = effectFreqTypePreVal[algo * 100 + widgetIndex];
                 double calcd;
                 if (type == "dec")
                 {
@@ -606,13 +606,13 @@ namespace aFrameEdit
                 {
                     calcd = pre * delta;
                 }
-                effectFreqTypePreVal[index * 100 + widgetIndex] = calcd;
+                effectFreqTypePreVal[algo * 100 + widgetIndex] = calcd;
                 calc = (int)(calcd + 0.5);
             }
             else if (valType == 2)
             {
-                int poww = currentToneData.effectToneData.pVal[widgetIndex];
-                int powIndex = getPowTblIndex(poww);
+                int powVal = currentToneData.effectToneData.pVal[widgetIndex];
+                int powIndex = getPowTblIndex(powVal);
                 if (type == "dec")
                 {
                     powIndex--;
@@ -621,8 +621,8 @@ namespace aFrameEdit
                 {
                     powIndex++;
                 }
-                int pi = Math.Abs(powIndex);
-                calc = MixPowTable[pi];
+                int absPowIndex = Math.Abs(powIndex);
+                calc = MixPowTable[absPowIndex];
                 if (powIndex < 0)
                 {
                     calc *= (-1);
@@ -640,11 +640,11 @@ namespace aFrameEdit
                     calc = val + 1;
                 }
             }
-            int min = getEffectMinVal(index, widgetIndex);
-            int max = getEffectMaxVal(index, widgetIndex);
+            int min = getEffectMinVal(algo, widgetIndex);
+            int max = getEffectMaxVal(algo, widgetIndex);
             calc = limitParam(min, max, calc);
             currentToneData.effectToneData.pVal[widgetIndex] = calc;
-            EffectComboBoxArray[widgetIndex].Text = getEffectValString(index, widgetIndex, calc);
+            EffectComboBoxArray[widgetIndex].Text = getEffectValString(algo, widgetIndex, calc);
             EffectNameLabelArray[widgetIndex].ForeColor = Color.Yellow;
             currentToneData.effectToneData.isChanged[widgetIndex] = true;
             changeEditBuffParam(1, widgetIndex, calc);
@@ -1048,22 +1048,22 @@ namespace aFrameEdit
         private void comboBox_inst_SelectionChangeCommitted(object sender, EventArgs e)
         {
             int index = int.Parse(((ComboBox)sender).Name.Split('_')[2]);
-            String Text;
+            String text;
             // In Simple style the text comes from SelectedText; otherwise from SelectedItem. A
             // typed entry may not be a list item.
             if (((ComboBox)sender).DropDownStyle == ComboBoxStyle.Simple)
             {
-                Text = ((ComboBox)sender).SelectedText;
+                text = ((ComboBox)sender).SelectedText;
             }
             else
             {
-                Text = (String)((ComboBox)sender).SelectedItem;
+                text = (String)((ComboBox)sender).SelectedItem;
             }
             int valIndex = atdaChlabelCategIdx[selectInstCateg];
             int valType = atdaValTypeTable[valIndex + index];
             // The text is parsed against the parameter's format, with the current value passed as
             // the fallback.
-            int val = getAtdaValue(valIndex + index, Text, currentToneData.instToneData.pVal[valIndex + index]);
+            int val = getAtdaValue(valIndex + index, text, currentToneData.instToneData.pVal[valIndex + index]);
             int min = atdaMinValArray[valIndex + index];
             int max = atdaMaxValArray[valIndex + index];
             val = limitParam(min, max, val);
@@ -1089,19 +1089,19 @@ namespace aFrameEdit
         private void comboBox_effect_SelectionChangeCommitted(object sender, EventArgs e)
         {
             int index = int.Parse(((ComboBox)sender).Name.Split('_')[2]);
-            String Text;
+            String text;
             if (((ComboBox)sender).DropDownStyle == ComboBoxStyle.Simple)
             {
-                Text = ((ComboBox)sender).SelectedText;
+                text = ((ComboBox)sender).SelectedText;
             }
             else
             {
-                Text = (String)((ComboBox)sender).SelectedItem;
+                text = (String)((ComboBox)sender).SelectedItem;
             }
             int algo = currentToneData.effectToneData.algo;
 
             int valType = getEffectValType(algo, index);
-            int val = getEffectParamValue(algo, index, Text, currentToneData.effectToneData.pVal[index]);
+            int val = getEffectParamValue(algo, index, text, currentToneData.effectToneData.pVal[index]);
             int min = getEffectMinVal(algo, index);
             int max = getEffectMaxVal(algo, index);
             val = limitParam(min, max, val);

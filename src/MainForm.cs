@@ -417,7 +417,7 @@ namespace aFrameEdit
             int _pos = atdaChlabelCategIdx[selectInstCateg];
             int _num = atdaChlabelCategSize[selectInstCateg];
             List<string> _stringList = new List<string>();
-            ComboBoxStyle _valType;
+            ComboBoxStyle _comboStyle;
 
             int i=0;
 
@@ -426,10 +426,10 @@ namespace aFrameEdit
                 InstNameLabelArray[i].Text = atdaChLabel[_pos+i];
 
                 _stringList.Clear();
-                _valType = getAtdaComboStyleAndSetItemList(_pos+i, ref _stringList);
+                _comboStyle = getAtdaComboStyleAndSetItemList(_pos+i, ref _stringList);
 
-                InstComboBoxArray[i].DropDownStyle = _valType;
-                if(_valType == ComboBoxStyle.DropDownList){
+                InstComboBoxArray[i].DropDownStyle = _comboStyle;
+                if(_comboStyle == ComboBoxStyle.DropDownList){
                     // Type 0の場合
                     InstComboBoxArray[i].Items.Clear();
                     foreach(string s in _stringList){
@@ -532,20 +532,20 @@ namespace aFrameEdit
         private void setEffectToneInfo()
         {
             // Effect rows are indexed from 0 per algorithm; pNum must not exceed 16.
-            int _pos = currentToneData.effectToneData.pNum;
+            int _num = currentToneData.effectToneData.pNum;
             int _algo = currentToneData.effectToneData.algo;
             List<string> _stringList = new List<string>();
-            ComboBoxStyle _valType;
+            ComboBoxStyle _comboStyle;
             
             int i=0;
-            while(_pos > 0){
+            while(_num > 0){
                 EffectNameLabelArray[i].Text = getEffectNameString(_algo, i);
               
                 _stringList.Clear();
-                _valType = getEffectComboStyleAndSetItemList(_algo, i, ref _stringList);
+                _comboStyle = getEffectComboStyleAndSetItemList(_algo, i, ref _stringList);
 
-                EffectComboBoxArray[i].DropDownStyle = _valType;
-                if(_valType == ComboBoxStyle.DropDownList){
+                EffectComboBoxArray[i].DropDownStyle = _comboStyle;
+                if(_comboStyle == ComboBoxStyle.DropDownList){
                     // Type 0の場合
                     EffectComboBoxArray[i].Items.Clear();
                     foreach(string s in _stringList){
@@ -593,7 +593,7 @@ namespace aFrameEdit
                     EffectUnitLabelArray[i].Visible = false;
 
                 i++;
-                _pos--;
+                _num--;
             }
             while(i < 16){
                 EffectNameLabelArray[i].Visible = false;
