@@ -170,8 +170,8 @@ namespace aFrameEdit
             currentRow = dataGridView_grp_saveAs.CurrentRow.Index; //グループ
             // Passing the unchanged count overwrites the selected slot without changing the group
             // size.
-            maxGrp = form.prjGroupList.gMax;                     //グループ数
-            form.writeGroup(seledGrp, currentRow, maxGrp);          //プロジェクトファイルへの保存
+            maxGrp = form.prjGroupList.gMax;                    //グループ数
+            form.writeGroup(seledGrp, currentRow, maxGrp);         //プロジェクトファイルへの保存
             form.isTonePairChanged = false;                     //「Group is Changed」フラグのクリア
             form.setToneNameColor();                            //トーン名の白色化
             //編集バッファを保存後に選択行で初期化
@@ -189,10 +189,10 @@ namespace aFrameEdit
             int currentRow;
             int maxGrp;
             currentRow = dataGridView_grp_saveAs.CurrentRow.Index; //グループ
-            maxGrp = form.prjGroupList.gMax;                     //グループ数
+            maxGrp = form.prjGroupList.gMax;                    //グループ数
             // The new entry goes after the selected row, which is always the last row, and the
             // count grows by one.
-            form.writeGroup(seledGrp, currentRow + 1, maxGrp + 1);  //プロジェクトファイルへの保存
+            form.writeGroup(seledGrp, currentRow + 1, maxGrp + 1); //プロジェクトファイルへの保存
             form.isTonePairChanged = false;                     //「Group is Changed」フラグのクリア
             form.setToneNameColor();                            //トーン名の白色化                  
             //編集バッファを保存後に選択行で初期化
